@@ -61,14 +61,14 @@ namespace calravia.common.GeneralParameters.Model {
         private int priority = -1;
         private string origin = "";
         private string target = "";
-        private EventType type;
+        private Model.EventType type;
         private string conditionValue = valueUndefined;
         private string targetValue = "";
         /// <summary>
-        /// condOperator defaults to EQ, the first enum member, and not to NONE, so an event built
-        /// without an operator compares for equality.
+        /// condOperator defaults to Undefined, the member with value 0, so an event built without
+        /// an operator never fires.
         /// </summary>
-        private ConditionOperator condOperator;
+        private Model.ConditionOperator condOperator;
         private bool targetLocalize = false;
         private bool onlyOnInit = false;
         /// <summary>
@@ -124,7 +124,7 @@ namespace calravia.common.GeneralParameters.Model {
         /// <summary>
         /// Get/set the condition operator for this event
         /// </summary>
-        internal ConditionOperator CondOperator {
+        internal Model.ConditionOperator CondOperator {
             get {
                 return condOperator;
             }
@@ -175,7 +175,7 @@ namespace calravia.common.GeneralParameters.Model {
         /// <summary>
         /// Get/set the type of Event's type
         /// </summary>
-        internal EventType Type {
+        internal Model.EventType Type {
             get {
                 return type;
             }

@@ -16,7 +16,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid
     /// Property grid base for the settings view: holds id-to-label tables, the list of created rows
     /// and the tooltip used for invalid input.
     /// </summary>
-    public class BTPropertyGrid : PropertyGrid
+    public class BTPropertyGrid : VisualHint.SmartPropertyGrid.PropertyGrid
     {
         #region Events
 

@@ -10,7 +10,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using calravia.common.GeneralParameters.Gui.PropGrid;
-using calravia.common.GeneralParameters.Log;
 using calravia.common.GeneralParameters.Internationalization;
 
 namespace calravia.common.GeneralParameters.src.Gui.PropGrid

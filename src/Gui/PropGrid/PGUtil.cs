@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using calravia.common.GeneralParameters.Model;
-using calravia.common.GeneralParameters.GeneralFunctions;
 using CalraVia.GUI.Template.v2;
 
 namespace calravia.common.GeneralParameters.Gui.PropGrid

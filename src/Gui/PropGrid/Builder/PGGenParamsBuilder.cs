@@ -25,6 +25,8 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
             PropertyEnumerator rootEnum = pg.AppendRootCategory(pg.NewId(), model.RootCat.GetDescription());
             pg.PropList.Add(rootEnum);
             pg.RootEnum = rootEnum;
+            pg.AddPrpNameLabel(rootEnum.Property.Id, model.RootCat.Tag);
+            pg.AddPrpCommentLabel(rootEnum.Property.Id, model.RootCat.TagComm);
 
             // recur with the model's child categories (visible)
             foreach (Category cat in model.RootCat.ChildCategories)
@@ -36,6 +38,8 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
             // add a visible category on root 
             PropertyEnumerator e = pg.AppendSubCategory(root, pg.NewId(), c.GetDescription());
             pg.PropList.Add(e);
+            pg.AddPrpNameLabel(e.Property.Id, c.Tag);
+            pg.AddPrpCommentLabel(e.Property.Id, c.TagComm);
 
             // Parameters of a category are appended before its subcategories, so they appear first
             // under it.
@@ -61,6 +65,8 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
                 "Value", p.GetComment());
 
             pg.PropList.Add(newProp);
+            pg.AddPrpNameLabel(id, p.Tag);
+            pg.AddPrpCommentLabel(id, p.TagComm);
             newProp.Property.Value.Validator = new global::calravia.common.GeneralParameters.Gui.PropGrid.Validator.BTGenParsValidator(pg, newProp, p);
 
             // Read-only is applied before the editor feel is chosen; parameters of other types
@@ -93,7 +99,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
             {
                 int id = e.PropertyEnum.Property.Id;
                 string key = id.ToString();
-                int idParam = pg.GetIdParameter(key);
+                string idParam = pg.GetIdParameter(key);
 
                 // Get the source list
                 List<ListItem> itemList = Entities.model.GetParameter(idParam).List;

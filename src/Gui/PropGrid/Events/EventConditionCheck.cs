@@ -1,7 +1,6 @@
 using System;
 using calravia.common.GeneralParameters.Model;
 using calravia.common.GeneralParameters.Internationalization;
-using calravia.common.GeneralParameters.Log;
 
 namespace calravia.common.GeneralParameters.src.Gui.PropGrid.Events
 {
@@ -43,15 +42,17 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid.Events
                 case ConditionOperator.Undefined:
                     result = false;
                     break;
-                // The comparison operators fall through with result still false, so they never
-                // trigger an event.
                 case ConditionOperator.GreaterThan:
+                    result = CheckGreaterThan(model, e);
                     break;
                 case ConditionOperator.LessThan:
+                    result = CheckLessThan(model, e);
                     break;
                 case ConditionOperator.GreaterEqualThan:
+                    result = CheckGreaterEqualThan(model, e);
                     break;
                 case ConditionOperator.LessEqualThan:
+                    result = CheckLessEqualThan(model, e);
                     break;
                 default:
                     result = false;
@@ -92,24 +93,39 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid.Events
             return false;
         }
 
+        /// <summary>
+        /// The comparisons read the origin's value and ConditionValue as numbers; when either is
+        /// not a number the condition is false.
+        /// </summary>
         private static bool CheckGreaterThan(Entities model, Event e)
         {
-            return false;
+            double value, condition;
+            return ReadNumbers(model, e, out value, out condition) && value > condition;
         }
 
         private static bool CheckLessThan(Entities model, Event e)
         {
-            return true;
+            double value, condition;
+            return ReadNumbers(model, e, out value, out condition) && value < condition;
         }
 
         private static bool CheckGreaterEqualThan(Entities model, Event e)
         {
-            return true;
+            double value, condition;
+            return ReadNumbers(model, e, out value, out condition) && value >= condition;
         }
 
         private static bool CheckLessEqualThan(Entities model, Event e)
         {
-            return true;
+            double value, condition;
+            return ReadNumbers(model, e, out value, out condition) && value <= condition;
+        }
+
+        private static bool ReadNumbers(Entities model, Event e, out double value, out double condition)
+        {
+            Parameter p = model.GetParameter(e.Origin);
+            condition = 0;
+            return Double.TryParse(p.Value, out value) && Double.TryParse(e.ConditionValue, out condition);
         }
 
         /// <summary>

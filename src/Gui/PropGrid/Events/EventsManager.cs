@@ -1,6 +1,5 @@
 using System;
 using calravia.common.GeneralParameters.Model;
-using calravia.common.GeneralParameters.Log;
 using calravia.common.GeneralParameters.src.Gui.PropGrid.Events;
 using calravia.common.GeneralParameters.src.Gui.PropGrid;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using calravia.common.GeneralParameters.Model;
-using calravia.common.GeneralParameters.Log;
 
 namespace calravia.common.GeneralParameters.src.Gui.PropGrid.Events
 {

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using VisualHint.SmartPropertyGrid;
 using calravia.common.GeneralParameters.Gui.PropGrid.Builder;
-using calravia.common.GeneralParameters.Log;
 using calravia.common.GeneralParameters.Internationalization;
 using calravia.common.GeneralParameters.src.Gui.PropGrid;
 using calravia.common.GeneralParameters.Model;
