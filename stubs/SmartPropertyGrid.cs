@@ -485,16 +485,23 @@ namespace VisualHint.SmartPropertyGrid
 
         private void RowClicked(int contentY)
         {
-            CloseEditor();
             int index = contentY / RowHeight;
             List<PropertyEnumerator> shown = ShownRows();
-            if (index < 0 || index >= shown.Count)
-                return;
-            selected = shown[index];
+            if (index >= 0 && index < shown.Count)
+                Select(shown[index]);
+        }
+
+        /// <summary>
+        /// Selects a shown row and opens its editor, where its value is editable.
+        /// </summary>
+        internal void Select(PropertyEnumerator row)
+        {
+            CloseEditor();
+            selected = row;
             RefreshView();
-            Property property = selected.Property;
+            Property property = row.Property;
             if (property.Value != null && property.Enabled && !property.Value.ReadOnly)
-                OpenEditor(selected, ValueBounds(index));
+                OpenEditor(row, ValueBounds(ShownRows().IndexOf(row)));
         }
 
         private Rectangle ValueBounds(int index)
