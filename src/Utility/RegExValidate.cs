@@ -41,6 +41,7 @@ namespace calravia.common.GeneralParameters.Utility
                     return @"^[^@\s]+@[^@\s]+\.[^@\s]+$";
                 case ValidationTypes.IPAddress:
                     return "^" + Byte + @"\." + Byte + @"\." + Byte + @"\." + Byte + "$";
+                case ValidationTypes.URL:
                 default:
                     return @"^(https?|ftp)://[^\s/$.?#][^\s]*$";
             }
