@@ -221,31 +221,31 @@ namespace VisualHint.SmartPropertyGrid
 
         #region ITypeDescriptorContext, the converter's context: the target is its Instance
 
-        public IContainer Container
+        IContainer ITypeDescriptorContext.Container
         {
             get { return null; }
         }
 
-        public object Instance
+        object ITypeDescriptorContext.Instance
         {
             get { return target; }
         }
 
-        public PropertyDescriptor PropertyDescriptor
+        PropertyDescriptor ITypeDescriptorContext.PropertyDescriptor
         {
             get { return descriptor; }
         }
 
-        public bool OnComponentChanging()
+        bool ITypeDescriptorContext.OnComponentChanging()
         {
             return true;
         }
 
-        public void OnComponentChanged()
+        void ITypeDescriptorContext.OnComponentChanged()
         {
         }
 
-        public object GetService(Type serviceType)
+        object IServiceProvider.GetService(Type serviceType)
         {
             return null;
         }
