@@ -35,13 +35,23 @@ namespace CalraVia.Core.Resources
         {
             foreach (string file in files)
             {
-                foreach (string line in File.ReadAllLines(file))
-                {
-                    int eq = line.IndexOf('=');
-                    if (line.TrimStart().StartsWith("#") || eq <= 0)
-                        continue;
-                    texts[line.Substring(0, eq).Trim()] = line.Substring(eq + 1);
-                }
+                foreach (KeyValuePair<string, string> entry in ReadEntries(file))
+                    texts[entry.Key] = entry.Value;
+            }
+        }
+
+        /// <summary>
+        /// The key=value lines of a file, comment lines and lines without a key left out; the key
+        /// is trimmed, the value runs to the end of the line.
+        /// </summary>
+        internal static IEnumerable<KeyValuePair<string, string>> ReadEntries(string file)
+        {
+            foreach (string line in File.ReadAllLines(file))
+            {
+                int eq = line.IndexOf('=');
+                if (line.TrimStart().StartsWith("#") || eq <= 0)
+                    continue;
+                yield return new KeyValuePair<string, string>(line.Substring(0, eq).Trim(), line.Substring(eq + 1));
             }
         }
 
@@ -70,13 +80,8 @@ namespace CalraVia.GUI.Template.v2
 
         public BTThemeParser(string themeFile)
         {
-            foreach (string line in File.ReadAllLines(themeFile))
-            {
-                int eq = line.IndexOf('=');
-                if (line.TrimStart().StartsWith("#") || eq <= 0)
-                    continue;
-                colours[line.Substring(0, eq).Trim()] = ColorTranslator.FromHtml(line.Substring(eq + 1).Trim());
-            }
+            foreach (KeyValuePair<string, string> entry in CalraVia.Core.Resources.TxtResourceManager.ReadEntries(themeFile))
+                colours[entry.Key] = ColorTranslator.FromHtml(entry.Value.Trim());
         }
 
         /// <summary>
