@@ -5,6 +5,7 @@ using System.Xml;
 using VisualHint.SmartPropertyGrid;
 using calravia.common.GeneralParameters;
 using calravia.common.GeneralParameters.Gui;
+using calravia.common.GeneralParameters.Gui.PropGrid.Converter;
 using calravia.common.GeneralParameters.Internationalization;
 using calravia.common.GeneralParameters.Model;
 using calravia.common.GeneralParameters.src.Gui.PropGrid;
@@ -86,6 +87,8 @@ namespace GeneralParameters.Tests
             }
             Row("lang").Property.Value.SetValue("German");
             Assert.Equal("German", Value("lang"));
+            foreach (string list in new[] { "mode", "lang" })
+                Assert.Equal("", new GenParsConverter().ConvertTo(Row(list).Property.Value, null, null, typeof(string)));
         }
 
         [Fact]

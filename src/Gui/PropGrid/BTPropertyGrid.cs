@@ -255,7 +255,9 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid
                 {
                     visualTip.Text = e.Message;
                     visualTip.FooterText = null;
-                    visualTip.Font = new Font(visualTip.Font, FontStyle.Regular);
+                    // The tip keeps one regular font, made only when its font is not regular yet.
+                    if (visualTip.Font.Style != FontStyle.Regular)
+                        visualTip.Font = new Font(visualTip.Font, FontStyle.Regular);
 
                     visualTip.Title = "";
 

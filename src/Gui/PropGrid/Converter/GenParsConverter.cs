@@ -86,8 +86,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Converter
         }
 
         /// <summary>
-        /// Maps a stored value to its display text; a null value becomes an empty string for the
-        /// free-form types.
+        /// Maps a stored value to its display text; a null value is read as an empty string.
         /// </summary>
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
@@ -120,8 +119,9 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Converter
                 //Verifico se si hanno dei resource in configurazione
                 foreach (ListItem li in par.List)
                 {
-                    // Stored values and item values are compared as strings, so 5 and "5" match.
-                    if (value.ToString().Equals(li.Value.ToString()))
+                    // Stored values and item values are compared as strings, so 5 and "5" match; a
+                    // null value is compared as the empty string.
+                    if (returnValue.Equals(li.Value.ToString()))
                     {
                         //Viene eseguito la ricerca della resource associata al tag dal ResourceManager
                         returnValue = Localize.RM.GetString(li.Tag);
@@ -134,7 +134,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Converter
             {
                 foreach (ListItem li in par.List)
                 {
-                    if (value.ToString().Equals(li.Value.ToString()))
+                    if (returnValue.Equals(li.Value.ToString()))
                     {
                         returnValue = li.Text;
                         break;
