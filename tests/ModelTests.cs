@@ -113,7 +113,18 @@ namespace GeneralParameters.Tests
             Assert.Equal("x;;z", XMLConfParser.ReadLeaf(config, "c/two"));
 
             XMLConfParser.SaveAll(config, Leaves(";", true, shared));
-            Assert.Equal("x;z", XMLConfParser.ReadLeaf(config, "c/two"));
+            Assert.Equal("x;;z", XMLConfParser.ReadLeaf(config, "c/two"));
+            shared[2].Value = "";
+            XMLConfParser.SaveAll(config, Leaves(";", true, shared));
+            Assert.Equal("x", XMLConfParser.ReadLeaf(config, "c/two"));
+
+            XMLConfParser.SetLeaf(config, "c/two", "x;y;z;w");
+            XMLConfParser.ReadAll(config, e);
+            Assert.Equal(new[] { "x", "y", "z;w" }, shared.Select(p => p.Value));
+
+            Assert.Equal("", XMLConfParser.ReadLeaf(config, "c/three"));
+            XMLConfParser.SetLeaf(config, "c/three", "t");
+            Assert.Equal("t", XMLConfParser.ReadLeaf(config, "c/three"));
 
             Entities noSeparator = Leaves(" ", false, shared);
             Assert.Throws<BTException>(() => XMLConfParser.ReadAll(config, noSeparator));

@@ -51,12 +51,14 @@ namespace calravia.common.GeneralParameters.Parser {
                     bool leafSkipEmpty = e.GetLeafSkipEmpty(leaf);
                     bool first = true;
                     List<Parameter> actives = new List<Parameter>();
+                    int lastValued = parameters.FindLastIndex(p => !p.Value.Trim().Equals(""));
                     foreach (Parameter p in parameters) {
                       
-                        // With skip-empty, blank values are left out so they leave no empty slot.
-                        // With ";" and the values "a", "", "c", the node gets "a;c". Without
-                        // skip-empty it gets "a;;c".
-                        if (!p.Value.Trim().Equals("") || !leafSkipEmpty)
+                        // With skip-empty, the blank values after the last non-blank one are left
+                        // out, so that every value keeps its place when read back. With ";" and
+                        // the values "a", "", "c", "", the node gets "a;;c". Without skip-empty it
+                        // gets "a;;c;".
+                        if (parameters.IndexOf(p) <= lastValued || !leafSkipEmpty)
                             actives.Add(p);
 
                     }
@@ -112,8 +114,9 @@ namespace calravia.common.GeneralParameters.Parser {
                         }
                         // Only the first character of the separator is used for splitting, and
                         // empty pieces are kept. "a;;c" gives three values, assigned to the
-                        // parameters in list order.
-                        string[] values = str.Split(separator[0]);
+                        // parameters in list order. There are at most as many pieces as
+                        // parameters: the last one keeps the rest, separators included.
+                        string[] values = str.Split(new char[] { separator[0] }, parameters.Count);
                         for (int i = 0; i < values.Length; i++)
                             parameters[i].Value = values[i];
                     }
@@ -187,9 +190,11 @@ namespace calravia.common.GeneralParameters.Parser {
                 }
                 XmlNode currentNode = xmlDoc.SelectSingleNode(leaf);
                 if (currentNode == null) {
-                    XmlElement currentElement = xmlDoc.CreateElement("fuso");
-                    currentElement.InnerXml = "001";
-                    XmlNode nodeToAppend = xmlDoc.SelectSingleNode("configuratore/setup/generale/clock");
+                    // A missing leaf is added, empty, under its parent node, so that the parameter
+                    // keeps its value and SetLeaf can write the leaf later.
+                    int cut = leaf.LastIndexOf('/');
+                    XmlElement currentElement = xmlDoc.CreateElement(leaf.Substring(cut + 1));
+                    XmlNode nodeToAppend = xmlDoc.SelectSingleNode(leaf.Substring(0, cut));
                     nodeToAppend.AppendChild(currentElement );
                     currentNode = xmlDoc.SelectSingleNode(leaf);
                     xmlDoc.Save(xmlFileName);
