@@ -267,12 +267,6 @@ namespace calravia.common.GeneralParameters.Model {
                     return;
                 }
 
-                // The comparison uses the raw new value, before normalisation. So on an Int
-                // parameter, "007" replacing "7" still sets RunEvent. The flag is only ever set
-                // here, never cleared.
-                if (!this.value.Equals(value))
-                    RunEvent = true;
-
                 string v = value;
                 switch (type) {
                     case ParameterType.Int:
@@ -293,6 +287,11 @@ namespace calravia.common.GeneralParameters.Model {
                     default:
                         break;
                 }
+                // The comparison uses the raw new value, before normalisation, and is made only
+                // once the value has parsed. So on an Int parameter, "007" replacing "7" still
+                // sets RunEvent. The setter only ever sets the flag, never clears it.
+                if (!this.value.Equals(value))
+                    RunEvent = true;
                 this.value = v;
             }
         }
