@@ -595,7 +595,7 @@ namespace VisualHint.SmartPropertyGrid
             int width = rowsView.ClientSize.Width;
             int labelWidth = (int)(width * LabelColumnWidthRatio);
             int y = rowsView.AutoScrollPosition.Y;
-            StringFormat format = new StringFormat { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter, FormatFlags = StringFormatFlags.NoWrap };
+            using (StringFormat format = new StringFormat { LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter, FormatFlags = StringFormatFlags.NoWrap })
             using (Font bold = new Font(Font, FontStyle.Bold))
             using (Pen gridPen = new Pen(GridColor))
             using (Brush categoryBack = new SolidBrush(GridColor))
