@@ -55,7 +55,7 @@ namespace GeneralParameters.Tests
             Assert.Equal(new[] { "1", "2", "4", "5" }, e.GetParameter("slot").List.Select(i => i.Value));
             Assert.IsType<TestPlugin>(e.GetParameter("colour").Plugin);
 
-            Assert.Equal(new[] { "port", "port2" }, e.GetLeafParamters("conf/ports").Select(p => p.Id));
+            Assert.Equal(new[] { "port", "port2" }, e.GetLeafParameters("conf/ports").Select(p => p.Id));
             Assert.Equal(";", e.GetSeparator("conf/ports"));
             Assert.True(e.GetLeafSkipEmpty("conf/ports"));
 
@@ -92,7 +92,7 @@ namespace GeneralParameters.Tests
             foreach (Parameter p in shared)
                 e.AddLeafParameter("c/two", p);
             e.AddLeafSeparator("c/two", sep);
-            e.AddLeafSkipempty("c/two", skipEmpty);
+            e.AddLeafSkipEmpty("c/two", skipEmpty);
             return e;
         }
 
@@ -104,10 +104,10 @@ namespace GeneralParameters.Tests
             Parameter[] shared = { new Parameter(), new Parameter(), new Parameter() };
             Entities e = Leaves(";", false, shared);
             XMLConfParser.ReadAll(config, e);
-            Assert.Equal("v", e.GetLeafParamters("c/one")[0].Value);
+            Assert.Equal("v", e.GetLeafParameters("c/one")[0].Value);
             Assert.Equal(new[] { "x", "", "z" }, shared.Select(p => p.Value));
 
-            e.GetLeafParamters("c/one")[0].Value = "w";
+            e.GetLeafParameters("c/one")[0].Value = "w";
             XMLConfParser.SaveAll(config, e);
             Assert.Equal("w", XMLConfParser.ReadLeaf(config, "c/one"));
             Assert.Equal("x;;z", XMLConfParser.ReadLeaf(config, "c/two"));

@@ -128,7 +128,7 @@ namespace calravia.common.GeneralParameters.Model {
 
             return true;
         }
-        public bool AddLeafSkipempty(string leaf, bool value) {
+        public bool AddLeafSkipEmpty(string leaf, bool value) {
             if (hLeafSkipEmpty.ContainsKey(leaf))
                     return false;
 
@@ -184,7 +184,7 @@ namespace calravia.common.GeneralParameters.Model {
         /// </summary>
         /// <param name="leaf">Leaf's name</param>
         /// <returns>List of params</returns>
-        public List<Parameter> GetLeafParamters(string leaf) {
+        public List<Parameter> GetLeafParameters(string leaf) {
             if (hLeafParameters.Contains(leaf))
                 return (List<Parameter>)hLeafParameters[leaf];
             else

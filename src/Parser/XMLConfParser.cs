@@ -30,7 +30,7 @@ namespace calravia.common.GeneralParameters.Parser {
 
             foreach (string leaf in leafs) {
 
-                List<Parameter> parameters = e.GetLeafParamters(leaf);
+                List<Parameter> parameters = e.GetLeafParameters(leaf);
                 if (parameters.Count <= 0)
                     continue;
 
@@ -94,7 +94,7 @@ namespace calravia.common.GeneralParameters.Parser {
 
             foreach (string leaf in leafs) {
 
-                List<Parameter> parameters = e.GetLeafParamters(leaf);
+                List<Parameter> parameters = e.GetLeafParameters(leaf);
                 if (parameters.Count <= 0)
                     continue;
 

@@ -73,7 +73,7 @@ namespace calravia.common.GeneralParameters.Parser
                 ParseParameters(e, doc, _rootNode);
                 // Runs only after every parameter is in the model, since leaf groups are built
                 // from the full parameter table.
-                CreateLeafParamterGroups(e);
+                CreateLeafParameterGroups(e);
                 //parse separator nodes
                 ParseSeparator(e, doc, _rootNode);
                 //parse events
@@ -178,14 +178,14 @@ namespace calravia.common.GeneralParameters.Parser
         /// <summary>
         /// Return the root category from a list
         /// </summary>
-        /// <param name="catogoriesList"></param>
+        /// <param name="categoriesList"></param>
         /// <returns></returns>
-        private static Category GetRootCategory(List<Category> catogoriesList)
+        private static Category GetRootCategory(List<Category> categoriesList)
         {
             Category rootCat = null;
 
             //find the root category
-            foreach (Category cat in catogoriesList)
+            foreach (Category cat in categoriesList)
             {
                 // The first category flagged as root wins; later ones are treated as ordinary
                 // categories.
@@ -644,7 +644,7 @@ namespace calravia.common.GeneralParameters.Parser
                 // The first plugin whose id matches is used; later duplicates are ignored.
                 if (pluginNode.Attributes["id"].Value == value)
                 {
-                    String id = "", assembly = "", Clazz = "";
+                    String id = "", assembly = "", className = "";
 
                     if (pluginNode.Attributes["id"] != null)
                         id = pluginNode.Attributes["id"].Value;
@@ -653,9 +653,9 @@ namespace calravia.common.GeneralParameters.Parser
                         assembly = pluginNode.Attributes["assembly"].Value;
 
                     if (pluginNode.Attributes["class"] != null)
-                        Clazz = pluginNode.Attributes["class"].Value;
+                        className = pluginNode.Attributes["class"].Value;
 
-                    p.Plugin = PluginManager.CreatePlugin(new Model.Plugin(id, assembly, Clazz), initializationParams);
+                    p.Plugin = PluginManager.CreatePlugin(new Model.Plugin(id, assembly, className), initializationParams);
                     break;
                 }
             }
@@ -676,7 +676,7 @@ namespace calravia.common.GeneralParameters.Parser
         /// Create the map of parameters groups defined by the dependentProp attribute
         /// </summary>
         /// <param name="e"></param>
-        private static void CreateLeafParamterGroups(Entities e)
+        private static void CreateLeafParameterGroups(Entities e)
         {
             //crea dei gruppi di parametri
             System.Collections.IEnumerator pEnum = e.HParameter.Values.GetEnumerator();
@@ -698,20 +698,20 @@ namespace calravia.common.GeneralParameters.Parser
                 Parameter p = pEnum.Current as Parameter;
                 if (p.Leaf.Trim().Equals(String.Empty) == false)
                 {
-                    List<Parameter> lisxParam = e.GetLeafParamters(p.Leaf);
+                    List<Parameter> leafParams = e.GetLeafParameters(p.Leaf);
                     //Parent elements order
-                    for (int i = 0; i < (lisxParam.Count - 1); i++)
+                    for (int i = 0; i < (leafParams.Count - 1); i++)
                     {
-                        for (int j = i + 1; j < lisxParam.Count; j++)
+                        for (int j = i + 1; j < leafParams.Count; j++)
                         {
                             Parameter tmpPar = null;
                             // Swaps in place in the list returned by the model, so the stored
                             // group itself ends up ordered by Progr.
-                            if (lisxParam[j].Progr < lisxParam[i].Progr)
+                            if (leafParams[j].Progr < leafParams[i].Progr)
                             {
-                                tmpPar = lisxParam[j];
-                                lisxParam[j] = lisxParam[i];
-                                lisxParam[i] = tmpPar;
+                                tmpPar = leafParams[j];
+                                leafParams[j] = leafParams[i];
+                                leafParams[i] = tmpPar;
                             }
                         }
                     }
@@ -756,7 +756,7 @@ namespace calravia.common.GeneralParameters.Parser
                     skipEmpty = bool.Parse(sepNode.Attributes["skipEmtpy"].Value);
 
                 e.AddLeafSeparator(refLeaf, separator);
-                e.AddLeafSkipempty(refLeaf, skipEmpty);
+                e.AddLeafSkipEmpty(refLeaf, skipEmpty);
             }
         }
 
@@ -828,7 +828,7 @@ namespace calravia.common.GeneralParameters.Parser
                 else
                     throw new BTException("Event node without conditionOp declaration");
                 // An unknown operator text maps to Undefined without raising an error.
-                ev.CondOperator = GetConditioOperator(conditionStr);
+                ev.CondOperator = GetConditionOperator(conditionStr);
 
                 if (eventNode.Attributes["conditionValue"] != null)
                     ev.ConditionValue = eventNode.Attributes["conditionValue"].Value;
@@ -857,7 +857,7 @@ namespace calravia.common.GeneralParameters.Parser
         /// <summary>
         /// Operator text is matched exactly and case-sensitively.
         /// </summary>
-        private static ConditionOperator GetConditioOperator(string condOpStr)
+        private static ConditionOperator GetConditionOperator(string condOpStr)
         {
             ConditionOperator condOp = ConditionOperator.Undefined;
 

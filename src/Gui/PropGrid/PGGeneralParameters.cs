@@ -44,7 +44,7 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid
 
         #endregion
 
-        #region CONSTUCTOR
+        #region CONSTRUCTOR
 
 
 
@@ -92,7 +92,7 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid
         /// Returns false on a duplicate property id; a parameter id already mapped from another
         /// property makes Hashtable.Add throw.
         /// </summary>
-        public bool AddPropertyParameterMappping(string idPrp, string idPar)
+        public bool AddPropertyParameterMapping(string idPrp, string idPar)
         {
             if (propParMap.ContainsKey(idPrp))
             {

@@ -15,15 +15,15 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid
         /// <summary>
         /// Shared theme parser; it stays null until set, and then no theme is applied.
         /// </summary>
-        private static BTThemeParser _tp;
+        private static BTThemeParser themeParser;
         public static BTThemeParser ThemeParser {
             set
             {
-                _tp = value;
+                themeParser = value;
             }
 
             get {
-                return _tp;
+                return themeParser;
             }
 
         }

@@ -58,7 +58,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
             // these ids.
             pg.IdList.Add(id);
             // Maps the grid row id to the model parameter id, as the two numbering schemes differ.
-            pg.AddPropertyParameterMappping(id.ToString(), p.Id);
+            pg.AddPropertyParameterMapping(id.ToString(), p.Id);
 
             PropertyEnumerator newProp = pg.AppendProperty(root, id,
                 p.GetDescription(), p,

@@ -11,7 +11,7 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid.Events
         /// While this stays true, a condition alone decides whether an event fires; otherwise the
         /// origin parameter must also have RunEvent set.
         /// </summary>
-        public static bool SkipModifyChek = true;
+        public static bool SkipModifyCheck = true;
 
         /// <summary>
         /// Evaluates the event condition against the current value of the origin parameter.
@@ -59,7 +59,7 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid.Events
                     break;
             }
 
-            if (!SkipModifyChek)
+            if (!SkipModifyCheck)
             {
                 result = result && IsModify(model,e);
             }

@@ -81,14 +81,14 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Validator {
             if (!result) {
                 // Only NumericRange and PwdOpen get a type-specific detail; every other type
                 // passes "" as the third format argument.
-                string errorTypeSpecMsg = GetErroreTypeSpecificMsg(par);
+                string errorTypeSpecMsg = GetErrorTypeSpecificMsg(par);
                 errMsg = Localize.RM.GetString("err.invalidParameterFormatType", new string[3] { Localize.RM.GetString(par.Tag), Localize.RM.GetString("bt.common.genpars.par.type."+par.Type), errorTypeSpecMsg });
             }
             return result;
             
         }
 
-        private static string GetErroreTypeSpecificMsg(Parameter par) {
+        private static string GetErrorTypeSpecificMsg(Parameter par) {
             string msg = "";
             switch (par.Type) {
                 case ParameterType.AlphaRange:
