@@ -2,6 +2,7 @@ using CalraVia.GUI.Template.v2;
 using System.Windows.Forms;
 using calravia.common.GeneralParameters.Gui;
 using CalraVia.Core.Resources;
+using calravia.common.GeneralParameters.Internationalization;
 
 namespace calravia.common.GeneralParameters
 {
@@ -26,7 +27,7 @@ namespace calravia.common.GeneralParameters
         {
             // Set the shared resource manager first, so that any localization done while the
             // control initializes can use it.
-            global::calravia.common.GeneralParameters.Internationalization.Localize.RM = rm;
+            Localize.RM = rm;
 
             BTGeneralParameters generalParameters = new BTGeneralParameters();
             // The returned control is only usable after this call has loaded the model and

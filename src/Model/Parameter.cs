@@ -256,14 +256,14 @@ namespace calravia.common.GeneralParameters.Model {
                 // A blank or whitespace-only value on an optional parameter is stored as given and
                 // the setter returns. That skips the uniqueness check, numeric normalisation and
                 // the RunEvent flag.
-                if ((value.ToString().Trim().Equals("")) && (!Mandatory)) {
+                if ((value.Trim().Equals("")) && (!Mandatory)) {
                     //valore non obbligatorio e nuovo valore nullo o vuoto, non verificare scrivere e uscire
                     this.value = value;
                     return;
                 }
 
                 //verifico che sia unico
-                if (IsUnique && !UniqueConstraintValidator.Instance.CheckUnique(UniqueConstraint, Id, value.ToString())) {
+                if (IsUnique && !UniqueConstraintValidator.Instance.CheckUnique(UniqueConstraint, Id, value)) {
                     return;
                 }
 
@@ -274,11 +274,10 @@ namespace calravia.common.GeneralParameters.Model {
                         // is stored as "7". Text that is not a number, or that falls outside the
                         // Int32 range, throws before the field is written, and the old value is
                         // kept.
-                        int test = int.Parse(value);
-                        v = test.ToString();
+                        v = int.Parse(value).ToString();
                         break;
                     case ParameterType.NumericRange:
-                            v = (int.Parse(value)).ToString();
+                            v = int.Parse(value).ToString();
                         break;
                     case ParameterType.Undefined:
                         break;

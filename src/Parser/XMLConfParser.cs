@@ -133,7 +133,7 @@ namespace calravia.common.GeneralParameters.Parser {
             try {
                 XmlDocument xmlDoc = new XmlDocument();
 
-                using (XmlTextReader xmlReader = new System.Xml.XmlTextReader(xmlFileName)) {
+                using (XmlTextReader xmlReader = new XmlTextReader(xmlFileName)) {
                     // With no resolver, external DTDs and entities are not fetched while loading.
                     xmlReader.XmlResolver = null;
                     xmlDoc.Load(xmlReader);
@@ -144,7 +144,7 @@ namespace calravia.common.GeneralParameters.Parser {
                 if (currentNode == null) {
                     throw new BTException("Leaf node not founf: " + leaf);
 				} else {
-                    currentNode.InnerText = value.ToString();
+                    currentNode.InnerText = value;
                 }
                 xmlDoc.Save(xmlFileName);
             } catch (Exception e) {
@@ -158,7 +158,7 @@ namespace calravia.common.GeneralParameters.Parser {
 			List<string> result = new List<string>();
             XmlDocument xmlDoc = new XmlDocument();
 
-            using (XmlTextReader xmlReader = new System.Xml.XmlTextReader(xmlFileName))
+            using (XmlTextReader xmlReader = new XmlTextReader(xmlFileName))
             {
                 xmlReader.XmlResolver = null;
                 xmlDoc.Load(xmlReader);
@@ -183,7 +183,7 @@ namespace calravia.common.GeneralParameters.Parser {
             try {
                 XmlDocument xmlDoc = new XmlDocument();
 
-                using (XmlTextReader xmlReader = new System.Xml.XmlTextReader(xmlFileName))
+                using (XmlTextReader xmlReader = new XmlTextReader(xmlFileName))
                 {
                     xmlReader.XmlResolver = null;
                     xmlDoc.Load(xmlReader);

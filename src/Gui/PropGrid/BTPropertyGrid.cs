@@ -114,8 +114,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid
 
             DrawManager.Grid.LabelColumnWidthRatio = 0.35d;
 
-            Font gridFont = new Font("Arial", 9f, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
-            Location = new System.Drawing.Point(3, 3);
+            Location = new Point(3, 3);
 
             ColumnsLock = true;
             CommentsLock = true;

@@ -70,7 +70,7 @@ namespace calravia.common.GeneralParameters.src.Gui.PropGrid
             PGGenParamsBuilder.Build(this, model);
 
             //registro l'evento di modifica valore della property
-            PropertyChanged += new VisualHint.SmartPropertyGrid.PropertyGrid.PropertyChangedEventHandler(pg_PropertyChanged);
+            PropertyChanged += pg_PropertyChanged;
 
             SetImages();
             

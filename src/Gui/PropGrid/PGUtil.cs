@@ -5,6 +5,7 @@ using System.Drawing;
 using System.ComponentModel;
 using calravia.common.GeneralParameters.Model;
 using CalraVia.GUI.Template.v2;
+using calravia.common.GeneralParameters.src.Gui.PropGrid;
 
 namespace calravia.common.GeneralParameters.Gui.PropGrid
 {
@@ -60,7 +61,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid
         /// Picks the image list through the property-to-parameter map and the parameter's
         /// IdImgList; a property with no mapping fails at the parameter lookup.
         /// </summary>
-        public static void SetPropertyImgList(calravia.common.GeneralParameters.src.Gui.PropGrid.PGGeneralParameters pg, int id)
+        public static void SetPropertyImgList(PGGeneralParameters pg, int id)
         {
             //Recupero il parametro dalla lista dei parametri in base al'id della property
             string pId=pg.GetIdParameter(id.ToString());

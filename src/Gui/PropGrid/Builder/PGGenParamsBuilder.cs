@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VisualHint.SmartPropertyGrid;
-using global::calravia.common.GeneralParameters.Model;
+using calravia.common.GeneralParameters.Model;
+using calravia.common.GeneralParameters.Gui.PropGrid.Validator;
+using calravia.common.GeneralParameters.src.Gui.PropGrid;
 
 namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
 {
@@ -16,7 +18,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
         /// </summary>
         /// <param name="pg">the view's PropertyGrid</param>
         /// <param name="model">the Model holding the root category (invisible)</param>
-        public static void Build(src.Gui.PropGrid.PGGeneralParameters pg, Entities model)
+        public static void Build(PGGeneralParameters pg, Entities model)
         {
             if (pg == null || model == null)
                 return;
@@ -33,7 +35,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
                 CreateCategory(rootEnum, cat, pg);
         }
 
-        private static void CreateCategory(PropertyEnumerator root, Category c, src.Gui.PropGrid.PGGeneralParameters pg)
+        private static void CreateCategory(PropertyEnumerator root, Category c, PGGeneralParameters pg)
         {
             // add a visible category on root 
             PropertyEnumerator e = pg.AppendSubCategory(root, pg.NewId(), c.GetDescription());
@@ -50,7 +52,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
                 CreateCategory(e, inner, pg);
         }
 
-        private static void AppendParameter(PropertyEnumerator root, Parameter p, src.Gui.PropGrid.PGGeneralParameters pg)
+        private static void AppendParameter(PropertyEnumerator root, Parameter p, PGGeneralParameters pg)
         {
             // general property info
             int id = pg.NewId();
@@ -67,11 +69,11 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
             pg.PropList.Add(newProp);
             pg.AddPrpNameLabel(id, p.Tag);
             pg.AddPrpCommentLabel(id, p.TagComm);
-            newProp.Property.Value.Validator = new global::calravia.common.GeneralParameters.Gui.PropGrid.Validator.BTGenParsValidator(pg, newProp, p);
+            newProp.Property.Value.Validator = new BTGenParsValidator(pg, newProp, p);
 
             // Read-only is applied before the editor feel is chosen; parameters of other types
             // keep the default feel.
-            if (p.ReadOnly == true)
+            if (p.ReadOnly)
                 PGUtil.SetValueReadOnly(newProp, true);
 
             // sets native and eventual custom editors
@@ -90,7 +92,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
 
         }
 
-        public static void PopulateValue(src.Gui.PropGrid.PGGeneralParameters pg, DisplayedValuesNeededEventArgs e)
+        public static void PopulateValue(PGGeneralParameters pg, DisplayedValuesNeededEventArgs e)
         {
             string[] stringArr = null;
 
@@ -98,8 +100,7 @@ namespace calravia.common.GeneralParameters.Gui.PropGrid.Builder
             if (pg.IdList.Contains(e.PropertyEnum.Property.Id))
             {
                 int id = e.PropertyEnum.Property.Id;
-                string key = id.ToString();
-                string idParam = pg.GetIdParameter(key);
+                string idParam = pg.GetIdParameter(id.ToString());
 
                 // Get the source list
                 List<ListItem> itemList = Entities.model.GetParameter(idParam).List;
