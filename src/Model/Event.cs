@@ -27,13 +27,13 @@ namespace calravia.common.GeneralParameters.Model {
         #endregion
         #region Enum EventType
         /// <summary>
-        /// This enum specifies all possible kind og events
+        /// This enum specifies all possible kind of events
         /// </summary>
         public enum EventType {
             ValueEnabledSet  /// Set The value of parameter/category enabled state
             , ValueEnabledSync  /// Synchronize the value of parameter/category enabled state
-            , ValueDataSetRow  /// Set the bind data a#ource for a given parameter to a given row of the data table
-            , ValueDataSetRowCol  /// Set the bind data a#ource for a given parameter to a given cell of the data table
+            , ValueDataSetRow  /// Set the bind data source for a given parameter to a given row of the data table
+            , ValueDataSetRowCol  /// Set the bind data source for a given parameter to a given cell of the data table
             , ValueDataSetIndex  /// Set bind data source index for a given parameter to a given value
             , ValueDataClear  /// Clear bind data source for a given parameter
             , ValueVisibleToggle  /// Toggles visibility for a given parameter or category

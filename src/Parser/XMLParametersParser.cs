@@ -673,7 +673,7 @@ namespace calravia.common.GeneralParameters.Parser
 
 
         /// <summary>
-        /// Create the map of parameters groups defined by the dependentProp attribute
+        /// Create the map of parameters groups defined by the leaf attribute
         /// </summary>
         /// <param name="e"></param>
         private static void CreateLeafParameterGroups(Entities e)
