@@ -277,7 +277,7 @@ namespace calravia.common.GeneralParameters.Model {
                         v = int.Parse(value).ToString();
                         break;
                     case ParameterType.NumericRange:
-                            v = int.Parse(value).ToString();
+                        v = int.Parse(value).ToString();
                         break;
                     case ParameterType.Undefined:
                         break;
